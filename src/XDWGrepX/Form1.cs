@@ -1,0 +1,123 @@
+using System;
+using System.Text;
+using System.Windows.Forms;
+using XDWAPI;
+
+namespace XDWGrepX
+{
+    public partial class Form1 : Form
+    {
+        public Form1()
+        {
+            InitializeComponent();
+            toolTip1.SetToolTip(this.TBReg, "検索する文字列を正規表現で入力。");
+            toolTip1.SetToolTip(this.TBin, "検索するDocuworks文書、バインダー");
+        }
+
+        /// <summary>
+        /// Windows Forms and the file dialog need a single-threaded apartment on the entry thread.
+        /// </summary>
+        [STAThread]
+        private static void Main()
+        {
+            Application.Run(new Form1());
+        }
+
+        private void BT1_Click(object sender, EventArgs e)
+        {
+            // Both inputs are checked before any document is opened; the first empty field gets
+            // focus so the user can type straight into it.
+            if (this.TBReg.Text.Length <= 0)
+            {
+                ShowError("検索文字列が入力されていません。");
+                this.TBReg.Focus();
+                return;
+            }
+            if (this.TBin.Text.Length <= 0)
+            {
+                ShowError("検索文書名が入力されていません。");
+                this.TBin.Focus();
+                return;
+            }
+            this.BT1.Enabled = false;
+
+            // GrepDoc runs on the UI thread, so the button is disabled only for the duration of
+            // this synchronous call and re-enabled afterwards.
+            GrepDoc(this.TBin.Text, this.TBReg.Text);
+
+            this.BT1.Enabled = true;
+
+        }
+        private void ShowError(string Msg)
+        {
+            MessageBox.Show(Msg);
+        }
+
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            this.OFDin_init();
+        }
+        private void OFDin_init()
+        {
+            this.OFDin.Filter = "DocuWorks文書(xdw;xbd)|*.xdw;*.xbd";
+            this.OFDin.Multiselect = false;
+            this.OFDin.ValidateNames = true;
+            int sts_api = 0;
+            unsafe
+            {
+                // Capacity 256 is passed as nSize, so the returned folder path must fit in that
+                // buffer.
+                StringBuilder Value = new StringBuilder(256);
+                // XDW_GetInformation returns a positive value on success, so zero or a negative
+                // status is taken as failure; on failure the dialog keeps its default folder.
+                sts_api = XDWAPI.XDWAPI.XDW_GetInformation(XDWAPI.XDWAPI.XDW_GI_USERFOLDERPATH, Value, Value.Capacity, null);
+                if (sts_api <= 0)
+                {
+                    ShowError("DocuWorks API Error");
+                    return;
+                }
+                this.OFDin.InitialDirectory = Value.ToString();
+            }
+        }
+
+        private void BTRef_Click(object sender, EventArgs e)
+        {
+            if (this.OFDin.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                this.TBin.Text = this.OFDin.FileName;
+            }
+        }
+
+        private void CB1_CheckedChanged(object sender, EventArgs e)
+        {
+            // The check box mirrors TopMost directly, so unchecking it releases the window again.
+            this.TopMost = this.CB1.Checked;
+        }
+
+        private void Form1_DragEnter(object sender, DragEventArgs e)
+        {
+            // コントロール内にドラッグされたとき実行される
+            // ドラッグされたデータ形式を調べ、ファイルのときはコピーとする
+            if (e.Data.GetDataPresent(DataFormats.FileDrop))
+            {
+                e.Effect = DragDropEffects.Copy;
+            }
+            else
+            {
+                e.Effect = DragDropEffects.None;
+            }
+        }
+
+        private void Form1_DragDrop(object sender, DragEventArgs e)
+        {
+            // コントロール内にドロップされたとき実行される
+            // ドロップされたすべてのファイル名を配列に取得する
+            string[] fileName = (string[])e.Data.GetData(DataFormats.FileDrop);
+            // 結果文字列の構築
+            this.TBin.Text = fileName[0];
+
+        }
+
+    }
+
+}
