@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using XDWAPI;
 
@@ -48,6 +51,132 @@ namespace XDWGrepX
             this.BT1.Enabled = true;
 
         }
+        /// <summary>
+        /// Reads each page's text of the document or binder FileName, matches it against the regular
+        /// expression RegStr, and gathers the pages that match into a new binder beside it.
+        /// </summary>
+        private void GrepDoc(string FileName, string RegStr)
+        {
+            int sts_api = 0;
+            int handle = 0;
+            int binder = 0;
+            unsafe
+            {
+                try
+                {
+                    XDWAPI.XDWAPI.XDW_OPEN_MODE mode = new XDWAPI.XDWAPI.XDW_OPEN_MODE();
+                    mode.nSize = sizeof(XDWAPI.XDWAPI.XDW_OPEN_MODE);
+                    mode.nOption = XDWAPI.XDWAPI.XDW_OPEN_READONLY;
+                    sts_api = XDWAPI.XDWAPI.XDW_OpenDocumentHandle(FileName, &handle, &mode);
+                    if (sts_api <= 0)
+                    {
+                        ShowError("DocuWorks API Error");
+                        return;
+                    }
+                    XDWAPI.XDWAPI.XDW_DOCUMENT_INFO info = new XDWAPI.XDWAPI.XDW_DOCUMENT_INFO();
+                    info.nSize = sizeof(XDWAPI.XDWAPI.XDW_DOCUMENT_INFO);
+                    sts_api = XDWAPI.XDWAPI.XDW_GetDocumentInformation(handle, &info);
+                    if (sts_api <= 0)
+                    {
+                        ShowError("DocuWorks API Error");
+                        return;
+                    }
+
+                    // ページごとにテキストを取得し、正規表現に一致するページを集める
+                    Regex reg = new Regex(RegStr);
+                    List<int> hits = new List<int>();
+                    this.PBar1.Minimum = 0;
+                    this.PBar1.Maximum = info.nPages;
+                    this.PBar1.Value = 0;
+                    this.PBar1.Visible = true;
+                    for (int page = 1; page <= info.nPages; page++)
+                    {
+                        int size = XDWAPI.XDWAPI.XDW_GetPageTextToMemory(handle, page, null, 0, null);
+                        if (size <= 0)
+                        {
+                            ShowError("DocuWorks API Error");
+                            return;
+                        }
+                        StringBuilder Value = new StringBuilder(size);
+                        sts_api = XDWAPI.XDWAPI.XDW_GetPageTextToMemory(handle, page, Value, Value.Capacity, null);
+                        if (sts_api <= 0)
+                        {
+                            ShowError("DocuWorks API Error");
+                            return;
+                        }
+                        if (reg.IsMatch(Value.ToString()))
+                        {
+                            hits.Add(page);
+                        }
+                        this.PBar1.Value = page;
+                    }
+                    if (hits.Count <= 0)
+                    {
+                        MessageBox.Show("一致するページは見つかりませんでした。");
+                        return;
+                    }
+
+                    // 一致したページを1ページずつ新しいバインダーに挿入する
+                    string outPath = Path.Combine(Path.GetDirectoryName(FileName), Path.GetFileNameWithoutExtension(FileName) + "_grep.xbd");
+                    XDWAPI.XDWAPI.XDW_BINDER_INITIAL_DATA initData = new XDWAPI.XDWAPI.XDW_BINDER_INITIAL_DATA();
+                    initData.nSize = sizeof(XDWAPI.XDWAPI.XDW_BINDER_INITIAL_DATA);
+                    initData.nBinderColor = XDWAPI.XDWAPI.XDW_BINDER_COLOR_0;
+                    initData.nBinderSize = XDWAPI.XDWAPI.XDW_SIZE_FREE;
+                    sts_api = XDWAPI.XDWAPI.XDW_CreateBinder(outPath, &initData, null);
+                    if (sts_api <= 0)
+                    {
+                        ShowError("DocuWorks API Error");
+                        return;
+                    }
+                    mode.nOption = XDWAPI.XDWAPI.XDW_OPEN_UPDATE;
+                    sts_api = XDWAPI.XDWAPI.XDW_OpenDocumentHandle(outPath, &binder, &mode);
+                    if (sts_api <= 0)
+                    {
+                        ShowError("DocuWorks API Error");
+                        return;
+                    }
+                    for (int i = 0; i < hits.Count; i++)
+                    {
+                        string tmpPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xdw");
+                        sts_api = XDWAPI.XDWAPI.XDW_GetPage(handle, hits[i], tmpPath, null);
+                        if (sts_api > 0)
+                        {
+                            sts_api = XDWAPI.XDWAPI.XDW_InsertDocumentToBinder(binder, i + 1, tmpPath, null);
+                        }
+                        if (sts_api > 0)
+                        {
+                            sts_api = XDWAPI.XDWAPI.XDW_SetDocumentNameInBinder(binder, i + 1, hits[i] + "ページ", null);
+                        }
+                        File.Delete(tmpPath);
+                        if (sts_api <= 0)
+                        {
+                            ShowError("DocuWorks API Error");
+                            return;
+                        }
+                    }
+                    sts_api = XDWAPI.XDWAPI.XDW_SaveDocument(binder, null);
+                    if (sts_api <= 0)
+                    {
+                        ShowError("DocuWorks API Error");
+                        return;
+                    }
+                    MessageBox.Show(hits.Count + "ページ見つかりました。\n" + outPath);
+                }
+                finally
+                {
+                    if (binder > 0)
+                    {
+                        XDWAPI.XDWAPI.XDW_CloseDocumentHandle(binder, null);
+                    }
+                    if (handle > 0)
+                    {
+                        XDWAPI.XDWAPI.XDW_CloseDocumentHandle(handle, null);
+                    }
+                    this.PBar1.Visible = false;
+                }
+            }
+        }
+
         private void ShowError(string Msg)
         {
             MessageBox.Show(Msg);
